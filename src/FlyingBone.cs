@@ -6,10 +6,8 @@ public class FlyingBone : MonoBehaviour {
 	public bool toDestroy;
 	// Update is called once per frame
 	void Update () {
-		float wheel = Mathf.Cos (Time.time) * 180 / Mathf.PI;
-		Vector3 vectorTormake = new Vector3 (0, 0, 1);
-		Quaternion rotateBywheel = Quaternion.AngleAxis (wheel, vectorTormake);
-		transform.rotation = rotateBywheel;
+		float angle = Mathf.Cos (Time.time) * 180 / Mathf.PI;
+		transform.rotation = Quaternion.AngleAxis (angle, new Vector3 (0, 0, 1));
 
 		Vector2 pos = transform.position;
 		pos.x += velocity * Time.deltaTime;
