@@ -6,8 +6,8 @@ public class FlyingBone : MonoBehaviour {
 	public bool toDestroy;
 	// Update is called once per frame
 	void Update () {
-		float angle = Mathf.Cos (Time.time) * 180 / Mathf.PI;
-		transform.rotation = Quaternion.AngleAxis (angle, new Vector3 (0, 0, 1));
+		float angle = Mathf.Cos (Time.time) * Mathf.Rad2Deg;
+		transform.rotation = Quaternion.AngleAxis (angle, Vector3.forward);
 
 		Vector2 pos = transform.position;
 		pos.x += velocity * Time.deltaTime;

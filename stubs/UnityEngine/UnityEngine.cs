@@ -217,6 +217,7 @@ namespace UnityEngine {
 
 	public struct Vector3 {
 		public float x, y, z;
+		public static Vector3 forward = new Vector3 (0, 0, 1);
 
 		public Vector3 (float x, float y, float z = 0) {
 			this.x = x;
@@ -246,6 +247,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float PI = (float)Math.PI;
+		public const float Rad2Deg = 180 / PI;
 		public static float Cos (float f) { return (float)Math.Cos (f); }
 		public static float Log (float f) { return (float)Math.Log (f); }
 		public static float Sign (float f) { return f >= 0 ? 1 : -1; }
