@@ -24,7 +24,7 @@ public class FlyingBoneManager : MonoBehaviour {
 				} else {
 					xspawn = -15;
 				}
-				FlyingBone newBone = Instantiate (bone, new Vector2 (xspawn, (Random.Range(minheight, Mathf.Min(maxheight, Mathf.Max(bonesdestroyed/2 - 5, 0))))), Quaternion.identity) as FlyingBone;
+				FlyingBone newBone = Instantiate (bone, new Vector2 (xspawn, (Random.Range(minheight, Mathf.Min(maxheight, Mathf.Max(bonesdestroyed/2 - 5, 0))))), Quaternion.identity);
 				newBone.velocity = -Mathf.Sign(xspawn) * (bonesdestroyed/30 + 2);
 				bones.Add(newBone);
 			}

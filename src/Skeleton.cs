@@ -67,7 +67,7 @@ public class Skeleton : MonoBehaviour {
 	private void AddNewBone(Limb limb, HingeJoint2D hinge, GameObject bone) {
 		limb.AddedBone ();
 		Vector3 offsetvec = new Vector3 (0.28f, 0);
-		GameObject gobj = Instantiate (bone, hinge.gameObject.transform.position - offsetvec, Quaternion.identity) as GameObject;
+		GameObject gobj = Instantiate (bone, hinge.gameObject.transform.position - offsetvec, Quaternion.identity);
 		Rigidbody2D originalConnectedBody = hinge.connectedBody;
 		hinge.connectedBody = gobj.GetComponent<Rigidbody2D> ();
 		Vector2 anchor = hinge.connectedAnchor;
